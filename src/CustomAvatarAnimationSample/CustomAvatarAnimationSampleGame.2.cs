@@ -29,7 +29,7 @@ namespace CustomAvatarAnimationSample
         private void DrawScreenAdjuster()
         {
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             spriteBatch.Draw(Court, Vector2.Zero, Color.White);
             ScreenTester.Draw(ref spriteBatch);
             spriteBatch.Draw(ScreenAdjusterOverlay, Vector2.Zero, Color.White);
@@ -51,10 +51,10 @@ namespace CustomAvatarAnimationSample
 
                 string filePath = Path.Combine(container.Path, "Monkey0000A.sav");
                 // FileMode.Create truncates an existing save, so after this call the file holds
-                // only what is written before Close.
+                // only the adjuster written here, in the form LoadAdjuster reads.
                 FileStream fileStream = System.IO.File.Open(filePath, FileMode.Create);
-              
-              
+                XmlSerializer serializer = new XmlSerializer(typeof(MonkeyPoop.ScreenAdjuster));
+                serializer.Serialize(fileStream, ScreenTester);
                 fileStream.Close();
                 container.Dispose();
                 // Cleared only on success; on failure the flag keeps its earlier value.
@@ -91,7 +91,11 @@ namespace CustomAvatarAnimationSample
                 {
                     FileStream fileStream = (System.IO.File.Open(filePath, FileMode.Open));
                     XmlSerializer deserializer = new XmlSerializer(typeof(MonkeyPoop.ScreenAdjuster));
+                    // The overlay texture is not saved, so the adjuster read back takes the one
+                    // it replaces.
+                    Texture2D adjustOverlay = ScreenTester.ScreenTexture;
                     ScreenTester = (MonkeyPoop.ScreenAdjuster)deserializer.Deserialize(fileStream);
+                    ScreenTester.Load(ref adjustOverlay);
 
                     fileStream.Close();
                     operationPending = false;
@@ -566,20 +570,22 @@ namespace CustomAvatarAnimationSample
                 GraphicsDevice,
                 pp.BackBufferWidth,
                 pp.BackBufferHeight,
-                1,
+                false,
                 GraphicsDevice.DisplayMode.Format,
-                GraphicsDevice.DepthStencilBuffer.MultiSampleType,
-                GraphicsDevice.PresentationParameters.MultiSampleQuality);
+                pp.DepthStencilFormat,
+                pp.MultiSampleCount,
+                RenderTargetUsage.DiscardContents);
 
 
             ScreenRender = new RenderTarget2D(
                 GraphicsDevice,
                 pp.BackBufferWidth,
                 pp.BackBufferHeight,
-                1,
+                false,
                 GraphicsDevice.DisplayMode.Format,
-                GraphicsDevice.DepthStencilBuffer.MultiSampleType,
-                GraphicsDevice.PresentationParameters.MultiSampleQuality);
+                pp.DepthStencilFormat,
+                pp.MultiSampleCount,
+                RenderTargetUsage.DiscardContents);
         }
 
         /// <summary>
@@ -597,29 +603,29 @@ namespace CustomAvatarAnimationSample
                GraphicsDevice,
                pp.BackBufferWidth,
                pp.BackBufferHeight,
-               1,
+               false,
                GraphicsDevice.DisplayMode.Format,
-               GraphicsDevice.DepthStencilBuffer.MultiSampleType,
-               GraphicsDevice.PresentationParameters.MultiSampleQuality);
-            GraphicsDevice.SetRenderTarget(0, ScreenRender);
+               pp.DepthStencilFormat,
+               pp.MultiSampleCount,
+               RenderTargetUsage.DiscardContents);
+            GraphicsDevice.SetRenderTarget(ScreenRender);
             // The clear colour is exactly white so that untouched pixels can be found and turned
             // transparent below.
             GraphicsDevice.Clear(ClearOptions.Target | ClearOptions.DepthBuffer, new Color(255, 255, 255), 1, 0);
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred,
-            SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             spriteBatch.Draw(PoopOverlay, Vector2.Zero, Color.White);
 
             spriteBatch.Draw(PoopSprite, poop.Position, poop.SourceRect, Color.White, poop.Rotation,
             poop.Origin, poop.Scale, SpriteEffects.None, 1);
             spriteBatch.End();
-            // Must unbind before GetTexture; the target's contents cannot be read while it is
+            // Must unbind before the target is read; its contents cannot be read while it is
             // still set.
-            GraphicsDevice.SetRenderTarget(0, null);
+            GraphicsDevice.SetRenderTarget(null);
 
 
 
 
-            TempTexture = ScreenRender.GetTexture();// to get data from the screen we draw to the background and preform a GetData 
+            TempTexture = ScreenRender;// to get data from the screen we draw to the background and preform a GetData 
             TempTexture.GetData<Color>(PoopData);
 
 

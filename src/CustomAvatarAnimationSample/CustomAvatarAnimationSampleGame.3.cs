@@ -722,7 +722,7 @@ namespace CustomAvatarAnimationSample
             DrawStandAvatars();
 
             
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             spriteBatch.Draw(Stands, new Vector2(0, ScreenTester.UpLeft.Y), Color.White);
             DrawPlayer();
             DrawPoops();

@@ -254,7 +254,7 @@ namespace CustomAvatarAnimationSample
         {
  // Marking every explosion as both Drawn and Done stops DrawExplosionToRenderTarget from stamping
  // them onto the restored court image.
- PartExplosions.ForEach(delegate(LayeredExplosion explode) { explode.Drawn = true; explode.Done = true; });
+ PartExplosions.ForEach(delegate(MonkeyPartSplatter.BodyPartExplosion explode) { explode.Drawn = true; explode.Done = true; });
             BackgroundImage = Court;
             
         }
@@ -277,10 +277,10 @@ namespace CustomAvatarAnimationSample
             // The background is redrawn onto itself: the current BackgroundImage is drawn first,
             // then the new marks. Splatters therefore build up across frames instead of being
             // redrawn each frame.
-            GraphicsDevice.SetRenderTarget(0, BackgroundRender);
+            GraphicsDevice.SetRenderTarget(BackgroundRender);
              // Clearing to white only shows where BackgroundImage leaves pixels uncovered.
              GraphicsDevice.Clear(ClearOptions.Target | ClearOptions.DepthBuffer, Color.White, 1.0f, 0);
-             spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
              spriteBatch.Draw(BackgroundImage, Vector2.Zero, Color.White);
             for (int i = 0; i < PartExplosions.Count; ++i)
             {
@@ -312,10 +312,13 @@ namespace CustomAvatarAnimationSample
                 }
             }
             spriteBatch.End();
-            // The render target must be unbound before GetTexture is called and before the main
-            // spriteBatch draws to the back buffer.
-            GraphicsDevice.SetRenderTarget(0, null);
-            BackgroundImage = BackgroundRender.GetTexture();
+            // The render target must be unbound before it is read as a texture and before the main
+            // spriteBatch draws to the back buffer. The target just drawn becomes the background
+            // and the other one takes the next pass, so no pass draws a target onto itself.
+            GraphicsDevice.SetRenderTarget(null);
+            BackgroundImage = BackgroundRender;
+            BackgroundRender = ScreenRender;
+            ScreenRender = (RenderTarget2D)BackgroundImage;
 
         }
 
@@ -352,7 +355,7 @@ namespace CustomAvatarAnimationSample
 
                 }
             }
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             DrawGame();
             
             if(Paused)
@@ -739,7 +742,7 @@ namespace CustomAvatarAnimationSample
         }
         private void DrawBetMenu()
         {
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
 
             switch (CurrentBetMenuState)

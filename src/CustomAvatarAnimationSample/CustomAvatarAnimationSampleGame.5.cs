@@ -2,7 +2,7 @@
 
 
 
-using AvatarCustomAnimations;
+using CustomAvatarAnimation;
 using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
@@ -268,7 +268,7 @@ namespace CustomAvatarAnimationSample
         {
             // SaveStateMode.SaveState restores the device state on End. The 3D model drawing below
             // depends on that restored state.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             spriteBatch.Draw(StoreBackround, Vector2.Zero, Color.White);
             float scale;
             Color ColorPick;
@@ -516,6 +516,8 @@ namespace CustomAvatarAnimationSample
 
         private void DrawSpinningItem(Model model)
         {
+            // SpriteBatch leaves the depth buffer off, where XNA 3.1 restored it; models need it.
+            GraphicsDevice.DepthStencilState = DepthStencilState.Default;
             // Scale, then the Y spin, then the Z spin, then the translation, so the model turns
             // about its own origin before it is moved into place.
             Matrix newModelMatrix = Matrix.CreateScale(AxeScale) * Matrix.CreateRotationY(YitemSpin) * Matrix.CreateRotationZ(ZitemSpin) * Matrix.CreateTranslation(StoreSpinningItemLocation);

@@ -7,7 +7,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
-using AvatarCustomAnimation;
+using CustomAvatarAnimation;
 
 
 namespace CustomAvatarAnimationSample
@@ -148,6 +148,7 @@ namespace CustomAvatarAnimationSample
                 {
                     ActivateTransition(GameState.Menu);
                     IntroThread.KillImmediately();
+                    GetAllInitialData(firstPlayerIndex);
                 }
                 for (PlayerIndex PlayerI = PlayerIndex.One; PlayerI <= PlayerIndex.Four; PlayerI++)
                 {
@@ -184,7 +185,7 @@ namespace CustomAvatarAnimationSample
 
         private void DrawIntro()
         {
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             spriteBatch.Draw(IntroScreen, Vector2.Zero, Color.White);
             if (EverythingLoaded)
             {
@@ -390,7 +391,7 @@ namespace CustomAvatarAnimationSample
 
         private void DrawResetMenu()
         {
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             spriteBatch.Draw(ResetMenuTexture, Vector2.Zero, Color.White);
             spriteBatch.End();
         }
@@ -400,7 +401,7 @@ namespace CustomAvatarAnimationSample
         {
             float size;
             Color textColor;
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             if (Guide.IsTrialMode)
             {
                 spriteBatch.Draw(MainMenuTrial, Vector2.Zero, Color.White);
@@ -629,7 +630,7 @@ namespace CustomAvatarAnimationSample
 
         private void DrawCredits()
         {
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             spriteBatch.Draw(CreditsScreen, Vector2.Zero, Color.White);
             spriteBatch.End();
         }
@@ -707,7 +708,7 @@ namespace CustomAvatarAnimationSample
 
         private void DrawTransition()
         {
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             spriteBatch.Draw(TransitionTexture, new Vector2(640, 480), null, Color.White, TransitionRotation, new Vector2(TransitionTexture.Width / 2, TransitionTexture.Height / 2), TransitionZoom, SpriteEffects.None, 0);
             spriteBatch.End();
         }

@@ -485,7 +485,7 @@ namespace CustomAvatarAnimationSample
             }
         }
 
-        enum AvatarExpressionState { Happy, Sad };
+        enum AvatarExpressionState { Happy, Sad, Normal };
 
         enum GameState { Intro, Menu, AngerMeter, Store, ScreenTester, Credits, Reset, Game }
         enum BetMenuState { SelectNumMonkeys, SelectBetMoney }

@@ -1,4 +1,4 @@
-using AvatarCustomAnimation;
+using CustomAvatarAnimation;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Lotus.Threading;
-using Lotus.Miscellaneous;
 
 
 
@@ -398,6 +397,8 @@ namespace CustomAvatarAnimationSample
 
         void DrawBaseballBat(Model model)
         {
+            // SpriteBatch leaves the depth buffer off, where XNA 3.1 restored it; models need it.
+            GraphicsDevice.DepthStencilState = DepthStencilState.Default;
             // The offset is applied after the rotations, so the weapon spins about its own origin
             // and is then moved. The scale is applied last, which also scales that offset.
             Matrix BatWorld = Matrix.CreateRotationX(AxeRotation.X) * Matrix.CreateRotationY(AxeRotation.Y) * Matrix.CreateRotationZ(AxeRotation.Z) * Matrix.CreateTranslation(baseballBatPosOffset) * Matrix.CreateScale(AxeScale);
@@ -449,6 +450,8 @@ namespace CustomAvatarAnimationSample
 
         void DrawShield()
         {
+            // SpriteBatch leaves the depth buffer off, where XNA 3.1 restored it; models need it.
+            GraphicsDevice.DepthStencilState = DepthStencilState.Default;
             // The shield sits in the avatar's world space, so it follows the avatar's position and
             // facing.
             Matrix ShieldWorld = Matrix.CreateRotationY(ShieldRotation) * Matrix.CreateTranslation(ShieldPosition) * Matrix.CreateScale(AxeScale);

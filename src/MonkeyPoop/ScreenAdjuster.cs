@@ -1,6 +1,7 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
+using System.Xml.Serialization;
 
 namespace MonkeyPoop
 {
@@ -11,6 +12,7 @@ namespace MonkeyPoop
         /// bounds and UpLeft stay in step.
         /// </summary>
         public Rectangle ScreenRectangle;
+        [XmlIgnore]
         public Texture2D ScreenTexture;
         public Vector2 UpLeft;
         public int ScreenWidth, ScreenHeight, UpperScreenBound, LowerScreenBound, LeftScreenBound, RightScreenBound;
@@ -22,6 +24,10 @@ namespace MonkeyPoop
             UpLeft = Vector2.Zero;
             DetermineRectangleAndBounds();
         }
+        /// <summary>
+        /// For XmlSerializer, which then sets the saved fields.
+        /// </summary>
+        public ScreenAdjuster() : this(1280, 800) { }
         public void FullReset()
         {
             ScreenRectangle = new Rectangle(0, 0, 1280, 800);
