@@ -145,8 +145,12 @@ namespace HighStakesMonkeyFight.Tests
             return typeof(CustomAvatarAnimationSampleGame).GetField(name, Any);
         }
 
+        /// <summary>
+        /// Lets the loading thread finish first, since it needs the game's device.
+        /// </summary>
         public void Dispose()
         {
+            Until(() => Get<bool>("EverythingLoaded"));
             Game.Dispose();
         }
     }
