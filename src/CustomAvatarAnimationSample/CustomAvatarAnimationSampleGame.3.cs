@@ -708,7 +708,7 @@ namespace CustomAvatarAnimationSample
 
 
             // The sprite batch is ended so the 3D avatar, bat and shield can draw, then started
-            // again with SaveState so the sprite states don't leak into the 3D render.
+            // again; the bat and shield turn the depth buffer back on that the sprite batch leaves off.
             spriteBatch.End();
             if (!Paused)
             {

@@ -266,8 +266,8 @@ namespace CustomAvatarAnimationSample
 
         private void DrawStore()
         {
-            // SaveStateMode.SaveState restores the device state on End. The 3D model drawing below
-            // depends on that restored state.
+            // The sprite batch leaves the depth buffer off; the 3D model drawing below turns it back
+            // on.
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             spriteBatch.Draw(StoreBackround, Vector2.Zero, Color.White);
             float scale;
