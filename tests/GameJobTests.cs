@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -129,7 +130,6 @@ namespace HighStakesMonkeyFight.Tests
                     thrower.Set("Position", at + new Vector2(400 * thrower.Get<float>("Scale"), 0));
                     thrower.Set("FireCount", 0);
                     monkeys[1].Set("Position", at + new Vector2(40, 0));
-                    IList poops = (IList)run.Get<object>("Poops");
 
                     GamePadState swing = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, Buttons.A);
                     run.Pad(swing);
@@ -140,7 +140,7 @@ namespace HighStakesMonkeyFight.Tests
                     Assert.Single(monkeys);
                     Assert.Same(thrower, monkeys[0]);
                     IList explosions = (IList)run.Get<object>("PartExplosions");
-                    Assert.Contains(explosions.Cast(), e => !e.Get<bool>("Done"));
+                    Assert.Contains(explosions.Cast<object>(), e => !e.Get<bool>("Done"));
 
                     SpinWait.SpinUntil(() => run.Get<bool>("AnimationsUpdated"), 5000);
                     Assert.True(((AvatarAnimation)((IList)run.Get<object>("StandAnimations"))[0]).CurrentPosition > TimeSpan.Zero);
@@ -161,7 +161,7 @@ namespace HighStakesMonkeyFight.Tests
 
                     run.Frame();
                     Assert.IsAssignableFrom<RenderTarget2D>(run.Get<Texture2D>("BackgroundImage"));
-                    Assert.All(explosions.Cast(), e => Assert.True(e.Get<bool>("Drawn")));
+                    Assert.All(explosions.Cast<object>(), e => Assert.True(e.Get<bool>("Drawn")));
 
                     run.Set("Paused", false);
                     run.Call("AddMonkeys", 3);
@@ -330,15 +330,6 @@ namespace HighStakesMonkeyFight.Tests
                     Assert.Equal("Axe", ((IList)run.Get<object>("WeaponsEnabled"))[run.Get<int>("WeaponIndex")].ToString());
                 }
             });
-        }
-    }
-
-    static class ListExtensions
-    {
-        public static System.Collections.Generic.IEnumerable<object> Cast(this IList list)
-        {
-            foreach (object item in list)
-                yield return item;
         }
     }
 }

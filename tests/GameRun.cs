@@ -82,12 +82,6 @@ namespace HighStakesMonkeyFight.Tests
             pumpUiThread();
         }
 
-        public void Frames(int count)
-        {
-            for (int i = 0; i < count; i++)
-                Frame();
-        }
-
         /// <summary>
         /// One frame with the key down, then one with it up.
         /// </summary>
@@ -121,9 +115,9 @@ namespace HighStakesMonkeyFight.Tests
 
         public string State { get { return Get<object>("CurrentGameState").ToString(); } }
 
-        public T Get<T>(string field) { return (T)Field(field).GetValue(Game); }
+        public T Get<T>(string field) { return Game.Get<T>(field); }
 
-        public void Set(string field, object value) { Field(field).SetValue(Game, value); }
+        public void Set(string field, object value) { Game.Set(field, value); }
 
         public object Call(string method, params object[] args)
         {
@@ -138,11 +132,6 @@ namespace HighStakesMonkeyFight.Tests
         {
             Set("LGS", Get<GamePadState>("GS"));
             Set("GS", state);
-        }
-
-        static FieldInfo Field(string name)
-        {
-            return typeof(CustomAvatarAnimationSampleGame).GetField(name, Any);
         }
 
         /// <summary>

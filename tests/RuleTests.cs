@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -55,7 +56,7 @@ namespace HighStakesMonkeyFight.Tests
                     run.Set("PlayerStuffString", "LxM");
                     run.Call("DetermineWeaponsEnabledFromLoad");
                     IList enabled = (IList)run.Get<object>("WeaponsEnabled");
-                    Assert.Equal("Mallet Mace Lightsaber", string.Join(" ", enabled.Cast()));
+                    Assert.Equal("Mallet Mace Lightsaber", string.Join(" ", enabled.Cast<object>()));
                     Assert.Equal("Lightsaber", enabled[run.Get<int>("WeaponIndex")].ToString());
                     Assert.Equal(200f, run.Get<object>("Play").Get<float>("SwingRange"));
                 }

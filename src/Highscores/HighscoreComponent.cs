@@ -134,9 +134,8 @@ namespace Highscores
         {
             if (changed != null)
             {
-                List<Highscore> sorted = new List<Highscore>(scores);
-                sorted.Sort();
-                changed(this, sorted.Count > 0 ? sorted[0] : null);
+                Highscore[] top = new Highscore[1];
+                changed(this, Fill(top, scores) > 0 ? top[0] : null);
             }
         }
 
