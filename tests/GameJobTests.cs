@@ -183,22 +183,22 @@ namespace HighStakesMonkeyFight.Tests
                     run.ToMenu();
                     run.Press(Keys.Down);
                     run.Press(Keys.Enter);
-                    run.Press(Keys.Up);
+                    run.Press(Keys.Down);
                     Assert.Equal(1, run.Get<int>("StoreSelectedIndex"));
                     run.Press(Keys.Enter);
                     Assert.Equal(500, run.Get<long>("PlayerTotalMoney"));
                     Assert.Equal("", run.Get<string>("PlayerStuffString"));
 
-                    run.Set("PlayerTotalMoney", 1000L);
+                    run.Set("PlayerTotalMoney", 750L);
                     run.Press(Keys.Enter);
-                    Assert.Equal(250, run.Get<long>("PlayerTotalMoney"));
+                    Assert.Equal(0, run.Get<long>("PlayerTotalMoney"));
                     Assert.Equal("M", run.Get<string>("PlayerStuffString"));
                     Assert.Equal("Mace", ((IList)run.Get<object>("WeaponsEnabled"))[run.Get<int>("WeaponIndex")].ToString());
                     Assert.Same(run.Get<Model>("MaceModel"), run.Get<Model>("ActiveWeaponModel"));
 
                     Guide.IsTrialMode = true;
-                    run.Press(Keys.Up);
-                    run.Press(Keys.Up);
+                    run.Press(Keys.Down);
+                    run.Press(Keys.Down);
                     run.Set("PlayerTotalMoney", 100000L);
                     run.Press(Keys.Enter);
                     Assert.Equal(100000, run.Get<long>("PlayerTotalMoney"));
@@ -227,6 +227,7 @@ namespace HighStakesMonkeyFight.Tests
                     Rectangle adjusted = run.Get<ScreenAdjuster>("ScreenTester").ScreenRectangle;
                     Assert.Equal(new Rectangle(156, 97, 968, 605), adjusted);
                     run.Press(Keys.Enter);
+                    Assert.Equal(adjusted, run.Get<ScreenAdjuster>("ScreenTester").ScreenRectangle);
                 }
                 using (GameRun run = new GameRun(trial: false, storageRoot: storage))
                 {
@@ -292,12 +293,12 @@ namespace HighStakesMonkeyFight.Tests
                     run.ToMenu();
                     run.Press(Keys.Down);
                     run.Press(Keys.Enter);
-                    run.Press(Keys.Up);
+                    run.Press(Keys.Down);
                     run.Set("PlayerTotalMoney", 100000L);
                     run.Press(Keys.Enter);
                     Assert.Equal("M", run.Get<string>("PlayerStuffString"));
-                    run.Press(Keys.Up);
-                    run.Press(Keys.Up);
+                    run.Press(Keys.Down);
+                    run.Press(Keys.Down);
                     run.Press(Keys.Enter);
                     Assert.Equal("M", run.Get<string>("PlayerStuffString"));
                     Assert.False(run.Get<bool>("DisplaySignInNotification"));

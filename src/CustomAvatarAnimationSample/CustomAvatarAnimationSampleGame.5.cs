@@ -203,7 +203,7 @@ namespace CustomAvatarAnimationSample
                     {  //equip
                         ChangeWeapon(StoreOptions[StoreSelectedIndex].Weapon);
                     }
-                    else if (PlayerTotalMoney > StoreOptions[StoreSelectedIndex].Cost) //else if enough money is there
+                    else if (PlayerTotalMoney >= StoreOptions[StoreSelectedIndex].Cost) //else if enough money is there
                     {//remove money  //activate  //save new
                         PurchaseSound.Play();
                         PlayerTotalMoney -= StoreOptions[StoreSelectedIndex].Cost;
@@ -233,7 +233,7 @@ namespace CustomAvatarAnimationSample
                 MenuSelect.Play(MenuVolume, 0, 0);
             }
             // Moving down past the last item wraps to the first.
-            if (CheckInput(Buttons.LeftThumbstickDown) || CheckInput(Keys.Up) || CheckInput(Buttons.DPadDown))
+            if (CheckInput(Buttons.LeftThumbstickDown) || CheckInput(Keys.Down) || CheckInput(Buttons.DPadDown))
             {
                 MenuClick.Play(MenuVolume, 0, 0);
                 if (StoreSelectedIndex < StoreOptions.Count - 1)
@@ -247,7 +247,7 @@ namespace CustomAvatarAnimationSample
             }
             // Moving up past the first item wraps to the last. The count check keeps an empty list
             // from giving index -1.
-            if (CheckInput(Buttons.LeftThumbstickUp) || CheckInput(Keys.Down) || CheckInput(Buttons.DPadUp))
+            if (CheckInput(Buttons.LeftThumbstickUp) || CheckInput(Keys.Up) || CheckInput(Buttons.DPadUp))
             {
                 MenuClick.Play(MenuVolume, 0, 0);
                 if (StoreSelectedIndex > 0)

@@ -706,10 +706,7 @@ namespace CustomAvatarAnimationSample
                 // 800, (0.05 - 0.5) * 3 = -1.35, negated to 1.35; at 400 it would be 0.
                 ChangeStandAvatarsPos(new Vector3(3, 0, AvatarPosition.Z = -((ScreenTester.UpLeft.Y / 800f - .5f) * AvatarStandOffsetFactor)));
             }
-            // Enter also satisfies the accept branch above, so a keyboard Enter saves the adjuster
-            // and then runs this branch too, which calls FullReset after the save and activates
-            // the transition a second time.
-            if (CheckInput(Buttons.B) || CheckInput(Buttons.Back) || CheckInput(Keys.Enter))
+            if (CheckInput(Buttons.B) || CheckInput(Buttons.Back) || CheckInput(Keys.B))
             {
                 ActivateTransition(GameState.Menu);
                 ScreenTester.FullReset();
