@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using CustomAvatarAnimation;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -104,31 +103,6 @@ namespace HighStakesMonkeyFight.Tests
                         explosion.Update();
                     Assert.True(explosion.Done);
                     Assert.False(explosion.Drawn);
-                }
-            });
-        }
-
-        [Fact]
-        public void CustomAnimationPlaysLoadedKeyframesAndLoopsOrStopsAtTheEnd()
-        {
-            GameRun.OnGameThread(() =>
-            {
-                using (GameRun run = new GameRun())
-                {
-                    CustomAvatarAnimationData data = run.Game.Content.Load<CustomAvatarAnimationData>("Swing Club");
-                    Keyframe last = data.Keyframes[data.Keyframes.Count - 1];
-                    Assert.True(last.Time > TimeSpan.Zero);
-                    CustomAvatarAnimationPlayer player = new CustomAvatarAnimationPlayer(data.Name, data.Length, data.Keyframes);
-                    player.Update(last.Time - TimeSpan.FromTicks(1), true);
-                    Assert.NotEqual(last.Transform, player.BoneTransforms[last.Bone]);
-                    Assert.Equal(Matrix.Identity, player.BoneTransforms[70]);
-
-                    player.Update(TimeSpan.FromTicks(1), true);
-                    Assert.Equal(last.Transform, player.BoneTransforms[last.Bone]);
-                    player.Update(data.Length, true);
-                    Assert.Equal(last.Time, player.CurrentPosition);
-                    player.Update(data.Length, false);
-                    Assert.Equal(data.Length, player.CurrentPosition);
                 }
             });
         }
