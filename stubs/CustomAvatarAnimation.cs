@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 
 namespace CustomAvatarAnimation
 {
@@ -32,11 +33,9 @@ namespace CustomAvatarAnimation
     /// </summary>
     public class CustomAvatarAnimationPlayer
     {
-        const int BoneCount = 71;
-
         readonly TimeSpan length;
         readonly List<Keyframe> keyframes;
-        readonly Matrix[] boneTransforms = new Matrix[BoneCount];
+        readonly Matrix[] boneTransforms = new Matrix[AvatarRenderer.BoneCount];
         TimeSpan currentPosition;
 
         public CustomAvatarAnimationPlayer(string name, TimeSpan length, IList<Keyframe> keyframes)
@@ -69,7 +68,7 @@ namespace CustomAvatarAnimation
             set
             {
                 currentPosition = value;
-                for (int i = 0; i < BoneCount; i++)
+                for (int i = 0; i < AvatarRenderer.BoneCount; i++)
                     boneTransforms[i] = Matrix.Identity;
                 foreach (Keyframe keyframe in keyframes)
                 {
