@@ -87,6 +87,12 @@ namespace HighStakesMonkeyFight.Tests
                     Assert.Equal(500, run.Get<int>("PlayerBet"));
                     run.Press(Keys.Left);
                     Assert.Equal(490, run.Get<int>("PlayerBet"));
+                    run.Set("PlayerTotalMoney", 6000L);
+                    run.Press(Keys.Y);
+                    run.Press(Keys.Right);
+                    Assert.Equal(5000, run.Get<int>("PlayerBet"));
+                    run.Set("PlayerTotalMoney", 500L);
+                    run.Press(Keys.Left);
 
                     run.Press(Keys.Enter);
                     run.Until(() => !run.Get<bool>("JawsActive"));
@@ -139,6 +145,14 @@ namespace HighStakesMonkeyFight.Tests
                     Assert.Single((IList)run.Get<object>("Poops"));
                     Assert.Single(monkeys);
                     Assert.Same(thrower, monkeys[0]);
+                    Texture2D sheet = run.Get<Texture2D>("PlayerImage");
+                    Assert.Equal(new Rectangle(0, sheet.Height / 2, sheet.Width, sheet.Height / 2), player.Get<Rectangle>("SourceRect"));
+
+                    ((IList)run.Get<object>("Poops"))[0].Set("Position", at);
+                    run.Pad(new GamePadState(new Vector2(0.5f, 0.5f), Vector2.Zero, 0, 0, Buttons.A));
+                    run.Call("UpdatePoops");
+                    IList deflected = (IList)run.Get<object>("DeflectedPoops");
+                    Assert.Equal(Vector2.Normalize(new Vector2(1, -1)), deflected[deflected.Count - 1].Get<Vector2>("Direction"));
                     IList explosions = (IList)run.Get<object>("PartExplosions");
                     Assert.Contains(explosions.Cast<object>(), e => !e.Get<bool>("Done"));
 
@@ -162,6 +176,14 @@ namespace HighStakesMonkeyFight.Tests
                     run.Frame();
                     Assert.IsAssignableFrom<RenderTarget2D>(run.Get<Texture2D>("BackgroundImage"));
                     Assert.All(explosions.Cast<object>(), e => Assert.True(e.Get<bool>("Drawn")));
+                    RenderTarget2D poopTarget = run.Get<RenderTarget2D>("ScreenRender");
+                    run.Call("AddPoopToScreen");
+                    Assert.True(poopTarget.IsDisposed);
+                    Assert.False(run.Get<Texture2D>("BackgroundImage").IsDisposed);
+
+                    player.Set("Health", player.Get<float>("MaxHealth") + 10);
+                    run.Call("UpdatePlayer", new GameTime());
+                    Assert.Equal(0, run.Get<byte>("PlayerPoopOverlayAlpha"));
 
                     run.Set("Paused", false);
                     run.Call("AddMonkeys", 3);
@@ -169,6 +191,12 @@ namespace HighStakesMonkeyFight.Tests
                     run.Call("UpdateGame", new GameTime());
                     Assert.Equal("Lose", run.Get<object>("currentPauseState").ToString());
                     Assert.Equal(money + 50 - 500, run.Get<long>("PlayerTotalMoney"));
+
+                    run.Set("Paused", false);
+                    monkeys.Clear();
+                    run.Call("UpdateGame", new GameTime());
+                    Assert.Equal("Lose", run.Get<object>("currentPauseState").ToString());
+                    Assert.Equal(money + 50 - 1000, run.Get<long>("PlayerTotalMoney"));
                 }
             });
         }

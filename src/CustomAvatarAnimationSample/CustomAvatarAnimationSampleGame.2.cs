@@ -89,7 +89,7 @@ namespace CustomAvatarAnimationSample
                 // so the load counts as finished and ScreenTester keeps its current values.
                 if (File.Exists(filePath))
                 {
-                    FileStream fileStream = (System.IO.File.Open(filePath, FileMode.Open));
+                    using FileStream fileStream = (System.IO.File.Open(filePath, FileMode.Open));
                     XmlSerializer deserializer = new XmlSerializer(typeof(MonkeyPoop.ScreenAdjuster));
                     // The overlay texture is not saved, so the adjuster read back takes the one
                     // it replaces.
@@ -586,6 +586,16 @@ namespace CustomAvatarAnimationSample
                 pp.DepthStencilFormat,
                 pp.MultiSampleCount,
                 RenderTargetUsage.DiscardContents);
+
+            SpareRender = new RenderTarget2D(
+                GraphicsDevice,
+                pp.BackBufferWidth,
+                pp.BackBufferHeight,
+                false,
+                GraphicsDevice.DisplayMode.Format,
+                pp.DepthStencilFormat,
+                pp.MultiSampleCount,
+                RenderTargetUsage.DiscardContents);
         }
 
         /// <summary>
@@ -598,7 +608,8 @@ namespace CustomAvatarAnimationSample
 
 
             PoopCount++;
-            // A new render target is created on every call.
+            // A new render target is created on every call, and the previous one is released.
+            ScreenRender.Dispose();
             ScreenRender = new RenderTarget2D(
                GraphicsDevice,
                pp.BackBufferWidth,

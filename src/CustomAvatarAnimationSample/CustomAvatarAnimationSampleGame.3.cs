@@ -27,8 +27,8 @@ namespace CustomAvatarAnimationSample
 
             // The overlay becomes more opaque as health drops. At full health the alpha is 0, at
             // half it is about 127, and at 0 it is 255. Health above MaxHealth (for example from
-            // pickups) makes the value negative before the cast to byte.
-            PlayerPoopOverlayAlpha = (byte)(255f - 255f * (Play.Health / Play.MaxHealth));
+            // pickups) is clamped to 0 before the cast to byte.
+            PlayerPoopOverlayAlpha = (byte)MathHelper.Clamp(255f - 255f * (Play.Health / Play.MaxHealth), 0f, 255f);
             
             Moving = false;
 
@@ -158,8 +158,7 @@ namespace CustomAvatarAnimationSample
         private void UpdatePoops()
         {
             // Poops move, spin and age here; any that hit a monkey or run out of life are dropped,
-            // and when that happens the next entry slides into index j and is not processed this
-            // frame.
+            // and the next entry, which slides into index j, is processed next.
             for (int j = 0; j < DeflectedPoops.Count; j++)
             {
                 DeflectedPoops[j].Position += DeflectedPoops[j].Direction * PoopSpeed;
@@ -183,6 +182,7 @@ namespace CustomAvatarAnimationSample
                 if (DeflectedPoops[j].lifeTime < 0)
                 {
                     DeflectedPoops.RemoveAt(j);
+                    j--;
                 }
             }
 
@@ -197,12 +197,11 @@ namespace CustomAvatarAnimationSample
                     // above zero. Every poop after that damages the player as normal.
                     if (PoopsDeflected < 2 && Play.SwingCount > 0)
                     {
-                        // If the stick is centred, normalizing a zero vector gives NaN, its length
-                        // is not 1, and the else branch runs instead. A stick that is held down
-                        // returns a length of 1, apart from float rounding.
+                        // If the stick is centred, normalizing a zero vector gives NaN, so the
+                        // else branch runs instead. A stick that is held in any direction is used.
                         Vector2 desiredDirection = Vector2.Normalize(GS.ThumbSticks.Left);
 
-                        if (desiredDirection.Length() == 1f)
+                        if (GS.ThumbSticks.Left != Vector2.Zero)
                         {
                             // The stick's Y axis points up while screen Y points down, so Y is
                             // flipped here the same way LeftStick is built in UpdatePlayer.
@@ -637,8 +636,8 @@ namespace CustomAvatarAnimationSample
             UpdateMovieInstances(gameTime); 
             UpdateXboxStuff();
 
-            // Losing and winning are checked in the same frame, so if both happen, both payouts
-            // are applied.
+            // Losing and winning are checked in the same frame; a loss in this frame stops the
+            // win below.
             if (Play.Health < 1)
             {
                 Paused = true;
@@ -664,7 +663,7 @@ namespace CustomAvatarAnimationSample
 
             // The win waits until every explosion has finished so the last splatter gets to play
             // out.
-            if (Monkeys.Count == 0)
+            if (Monkeys.Count == 0 && Play.Health >= 1)
             {
                 bool AllPartsDone = true;
                 for (int i = 0; i < PartExplosions.Count; i++)

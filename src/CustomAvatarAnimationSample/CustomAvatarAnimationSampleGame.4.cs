@@ -317,8 +317,8 @@ namespace CustomAvatarAnimationSample
             // and the other one takes the next pass, so no pass draws a target onto itself.
             GraphicsDevice.SetRenderTarget(null);
             BackgroundImage = BackgroundRender;
-            BackgroundRender = ScreenRender;
-            ScreenRender = (RenderTarget2D)BackgroundImage;
+            BackgroundRender = SpareRender;
+            SpareRender = (RenderTarget2D)BackgroundImage;
 
         }
 
@@ -508,9 +508,7 @@ namespace CustomAvatarAnimationSample
                             if (GS.IsButtonDown(Buttons.LeftThumbstickRight) || LGS.IsButtonDown(Buttons.LeftThumbstickRight) ||
                                 KS.IsKeyDown(Keys.Right) || CheckInput(Buttons.DPadRight))
                             {
-                                // In the held branch the step is also capped by MaxBet. The
-                                // fresh-press branch below only checks funds, and the next frame's
-                                // rounding at the top of this case then re-clamps the bet.
+                                // In both branches the step is capped by the funds and by MaxBet.
                                 if (PlayerBet + BettingInterval <= PlayerTotalMoney)
                                 {
                                     if (PlayerBet + BettingInterval <= MaxBet)
@@ -527,7 +525,7 @@ namespace CustomAvatarAnimationSample
                         {
                             if (CheckInput(Buttons.LeftThumbstickRight) || CheckInput(Keys.Right) || CheckInput(Buttons.DPadRight))
                             {
-                                if (PlayerBet + BettingInterval <= PlayerTotalMoney)
+                                if (PlayerBet + BettingInterval <= PlayerTotalMoney && PlayerBet + BettingInterval <= MaxBet)
                                 {
                                     PlayerBet += BettingInterval;
 

@@ -554,7 +554,7 @@ namespace CustomAvatarAnimationSample
                 spriteBatch.Draw(StoreIndividualItemSpriteSheet, new Rectangle(Position.X, Position.Y + SpriteSheetPositionX * size.Y, size.X, size.Y), RedSuitRectangle, Color.White);
                 SpriteSheetPositionX++;
             }
-            if (stuffString.Contains("G"))
+            if (stuffString.Contains("C"))
             {
                 spriteBatch.Draw(StoreIndividualItemSpriteSheet, new Rectangle(Position.X, Position.Y + SpriteSheetPositionX * size.Y, size.X, size.Y), GreySuitRectangle, Color.White);
                 SpriteSheetPositionX++;

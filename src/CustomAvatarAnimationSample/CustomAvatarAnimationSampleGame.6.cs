@@ -102,6 +102,7 @@ namespace CustomAvatarAnimationSample
                     // Items still move one extra step before they are removed, because the
                     // lifetime test is "< 0" after the decrement.
                     Poops.RemoveAt(j);
+                    j--;
                 }
 
             }

@@ -74,10 +74,10 @@ namespace CustomAvatarAnimationSample
                 DesiredSpeed = 6;
                 TurnSpeed = 0.15f;
                 Origin = new Vector2(50, 50);
-                // RegRect covers the whole sheet and SwingRect starts halfway down it, so the
+                // RegRect covers the top half of the sheet and SwingRect the bottom half, so the
                 // sheet holds the normal pose in its top half and the swing pose in its bottom
                 // half.
-                RegRect = new Rectangle(0, 0, PlayerSpriteSheet.Width, PlayerSpriteSheet.Height);
+                RegRect = new Rectangle(0, 0, PlayerSpriteSheet.Width, PlayerSpriteSheet.Height / 2);
                 SwingRect = RegRect;
                 SwingRect.Y = PlayerSpriteSheet.Height / 2;
                 CanSwing = true;

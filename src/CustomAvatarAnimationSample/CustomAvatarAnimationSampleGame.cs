@@ -86,6 +86,7 @@ namespace CustomAvatarAnimationSample
 
         RenderTarget2D BackgroundRender;    //Render target used to Preload a lot of the render work
         RenderTarget2D ScreenRender;        //Render Target used for back buffer, used to add poop splatter
+        RenderTarget2D SpareRender;         //The other background render target; it and BackgroundRender take turns
         Texture2D BackgroundImage;          //Background Image, Includes court, and stands
         Texture2D PoopOverlay;              //Poop Splatter currently using placeholder don't have a good one
 

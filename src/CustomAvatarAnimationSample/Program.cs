@@ -169,9 +169,9 @@ namespace CustomAvatarAnimationSample
                 avatarBoneTransforms.Add(Matrix.Identity);
             }
 
-            // Both names refer to the same list object as avatarBoneTransforms.
-            avatarWorldTransforms = avatarBoneTransforms;
-            avatarLocalTransforms = avatarBoneTransforms;
+            // Each is a list of its own, starting as a copy of avatarBoneTransforms.
+            avatarWorldTransforms = new List<Matrix>(avatarBoneTransforms);
+            avatarLocalTransforms = new List<Matrix>(avatarBoneTransforms);
 
             avatarRenderer.World = Matrix.CreateTranslation(0, 0, 0);        
         }
@@ -181,7 +181,7 @@ namespace CustomAvatarAnimationSample
             RunningAnimation.CurrentPosition = new TimeSpan(0);
             StrafingAnimation.CurrentPosition = new TimeSpan(0);
             StandingAnimation.CurrentPosition = new TimeSpan(0);
-            StandingAnimation.CurrentPosition = new TimeSpan(0);
+            SwingingAnimation.CurrentPosition = new TimeSpan(0);
         }
 
         void UpdateGameAvatar(GameTime gameTime)

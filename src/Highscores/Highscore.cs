@@ -31,7 +31,7 @@ namespace Highscores
                 if (str == null)
                     return false;
 
-                string[] l_str = str.Split(';');
+                string[] l_str = str.Split(';', 4);
                 if (l_str.Length != 4)
                     return false;
 
